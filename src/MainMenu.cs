@@ -1,0 +1,381 @@
+using UnityEngine;
+using System;
+using System.IO;
+using System.Linq;
+
+public class MainMenu : MonoBehaviour {
+	
+	public enum Menu {
+		MainMenu, 
+		NewGame,
+		Toggle,
+		Import,
+		Auto,
+		Continue
+	}
+	
+	public int receiver;
+	public String import = string.Empty;
+	public Menu currentMenu = Menu.MainMenu;
+	private bool star = true;
+	string set = "new";
+	public Vector2 scrollPosition;
+	private String timeclaus;
+	void Start() {
+		Game.current = new Game();
+		Game.current.knight.name = "default";
+		// Straight saves the main .gd file every 60 seconds. Autosave writes the .bak copy every
+		// 70 seconds. The first call to each comes after one full interval.
+		InvokeRepeating("Straight", 60.0f, 60.0f);
+		InvokeRepeating("Autosave", 70.0f, 70.0f);
+	}
+	void Update() {
+
+	}
+	
+	void Straight() {
+	
+		// star gates both timed saves and the autosave status line.
+		if (star == true) {
+			// This uses a 12-hour clock with no AM/PM, so the status line can't tell morning from
+			// afternoon.
+			timeclaus = System.DateTime.Now.ToString("hh:mm:ss");
+			SaveLoad.Save(Game.current.knight.name.ToString() + ".gd");
+		}
+
+		
+		
+	}
+	void Autosave() {
+	    if (star == true) {
+			SaveLoad.Save(Game.current.knight.name.ToString() + " -Autosave.bak");
+	   	}	
+	}
+	
+	float GetFloat(string stringValue, float defaultValue) {
+		float valueOut = defaultValue;
+		float.TryParse(stringValue, out valueOut);
+		return valueOut;
+	}
+	
+	void OnGUI() {
+		bool ThingisON = false;
+		GUIStyle style = new GUIStyle(GUI.skin.label);
+  		style.fontSize = 12;
+  		GUI.backgroundColor = Color.blue;	
+		GUILayout.BeginArea(new Rect(0, 0, Screen.width, Screen.height));
+		GUILayout.BeginHorizontal();
+		GUILayout.FlexibleSpace();
+		GUILayout.BeginVertical();
+		GUILayout.FlexibleSpace();
+		
+		if (Input.GetKeyUp(KeyCode.F10)) {
+			// F10 saves straight away, whatever menu is open, and then shows the confirmation
+			// screen.
+			SaveLoad.Save(Game.current.knight.name.ToString() + ".gd");
+			currentMenu = MainMenu.Menu.Auto;
+		}
+		
+		if (Input.GetKeyUp(KeyCode.Escape)) {
+			// ThingisON is a local that starts false on every OnGUI call, so Escape always leads
+			// to the main menu here.
+			ThingisON = !ThingisON;
+			if(ThingisON) {
+				currentMenu = Menu.MainMenu;
+			
+			} else {
+				currentMenu = Menu.Toggle;
+			};
+		};
+		// The export state t on saveMesh sets what is shown here. 1 shows the export success note,
+		// any other positive value shows the limited-version notice, and 0 shows nothing.
+		if(GameObject.Find("Main Camera").GetComponent<saveMesh>().t > 0) {
+			if (GameObject.Find("Main Camera").GetComponent<saveMesh>().t == 1) {
+				GUILayout.Box("Exported to straightcubes in Documents");
+				GUILayout.Space(10);
+			} else {
+				GUILayout.Box("Only Export to .obj is limited. cubestudio.example");
+				GUILayout.Space(5);
+				GUILayout.Box("100 cubes max on Limited version. Please upgrade");
+				GUILayout.Space(5);
+				GUILayout.Box("Please test it out on 100");
+				GUILayout.Space(5);
+				GUILayout.Box("cubestudio.example");
+				GUILayout.Space(5);
+			}
+			if (GUILayout.Button("Ok")) {
+				currentMenu = Menu.Toggle;
+				// Setting t back to 0 hides the notice from the next frame on.
+				GameObject.Find("Main Camera").GetComponent<saveMesh>().t = 0;
+			}
+		}
+		if(currentMenu == Menu.MainMenu) {
+		
+			GUI.backgroundColor = Color.blue;	
+		
+			
+			GUI.Label(new Rect(Screen.width - 180, 10, 180, 80), "Copyright (C) Jane Doe",style);
+			GUI.Label(new Rect(Screen.width - 180, 30, 180, 80), "cubestudio.example",style);
+			GUI.Label(new Rect(Screen.width - 180, 50, 340, 80), "Press Space to add Cube",style);
+			GUI.Label(new Rect(Screen.width - 180, 70, 340, 80), "Left Mouse To Select Cube",style);
+			GUI.Label(new Rect(Screen.width - 180, 90, 340, 80), "Middle Mouse or R To Rubix",style);
+			GUI.Label(new Rect(Screen.width - 180, 110, 340, 80), "Right Mouse To Delete Cube",style);
+			GUI.Label(new Rect(Screen.width - 180, 130, 340, 80), "Press h to freez",style);
+			GUI.Label(new Rect(Screen.width - 180, 150, 340, 80), "Shift to fly faster",style);
+			GUI.Label(new Rect(Screen.width - 180, 170, 340, 80), "MouseScroll adjust color",style);
+			GUI.Label(new Rect(Screen.width - 180, 190, 340, 80), "Press T to Toggle Material",style);
+			GUI.Label(new Rect(Screen.width - 180, 210, 340, 80), "ASDW to move",style);
+			GUI.Label(new Rect(Screen.width - 180, 230, 340, 80), "Y if Stuck",style);
+			GUI.Label(new Rect(Screen.width - 180, 250, 340, 80), "O to toggle flying/walking",style);
+			GUI.Label(new Rect(Screen.width - 180, 270, 340, 80), "X to Export to mydocuments",style);
+			GUI.Label(new Rect(Screen.width - 180, 290, 340, 80), "F10 To AutoSave",style);
+			GUI.Label(new Rect(Screen.width - 180, 310, 340, 80), "1-9 color history",style);
+			GUI.Label(new Rect(Screen.width - 180, 330, 340, 80), "There is .bak file just incase",style);
+			
+			GUILayout.Box("Straight Cube Game");
+			GUILayout.Space(10);
+			
+			
+			// Start names the sculpture "default", so the first time the main menu is drawn it
+			// goes on to the naming screen.
+			if (Game.current.knight.name == "default") {
+				Game.current = new Game();
+				currentMenu = Menu.NewGame;
+			}
+			
+			if (GUILayout.Button("New Game")) {
+				Game.current = new Game();
+				
+				// Reloading the scene runs Start again. That resets the name to "default" and so
+				// brings back the naming prompt.
+				Application.LoadLevel(0);
+			}
+			
+			if (GUILayout.Button("Load")) {
+				SaveLoad.Load();
+				currentMenu = Menu.Continue;
+			}
+			if (GUILayout.Button("Export To Obj")) {
+				
+				// This only sets the export request on saveMesh; the export itself runs there. The
+				// result comes back through t.
+				GameObject.Find("Main Camera").GetComponent<saveMesh>().xd = 1;
+				currentMenu = Menu.Toggle;
+				
+			}
+			
+			if (GUILayout.Button("Exit Menu")) {
+				
+				
+				currentMenu = Menu.Toggle;
+				
+			}
+			
+			if (GUILayout.Button("Quit")) {
+				
+				// Application.Quit has no effect in the editor, so the menu still closes there.
+				Application.Quit();
+				currentMenu = Menu.Toggle;
+			}
+			
+			// These spaces push the centred main menu block upward within the flexible layout.
+			GUILayout.Space(10);
+			GUILayout.Space(10);
+			GUILayout.Space(10);
+			GUILayout.Space(10);
+			GUILayout.Space(10);
+			GUILayout.Space(10);
+			GUILayout.Space(10);
+			GUILayout.Space(10);
+			GUILayout.Space(10);
+			GUILayout.Space(10);
+			GUILayout.Space(10);
+			GUILayout.Space(10);
+			GUILayout.Space(10);
+			GUILayout.Space(10);
+			GUILayout.Space(10);
+			GUILayout.Space(10);
+		}
+		else if(currentMenu == Menu.NewGame)
+		{
+			GUILayout.Box("Name Your Sculpture");
+			GUILayout.Space(10);
+			GUILayout.Label("Name");
+			set = GUILayout.TextField(set,20);
+			if (GUILayout.Button("Save")) {
+			    // A name that already has a .gd file in save/ is replaced by the duplicate marker
+			    // and nothing is written. An empty name skips this check.
+			    if (set != "error duplicate" && set != string.Empty && File.Exists(SaveLoad.targetFolder + "save/" + set + ".gd")) {
+					set = "error duplicate";
+			    } else {
+					Game.current = new Game();
+					Game.current.knight.name = set;
+					SaveLoad.Save(Game.current.knight.name + ".gd");
+					currentMenu = Menu.Toggle;
+					
+				}
+					
+			}
+			
+			
+			GUILayout.Space(10);
+			
+			if (GUILayout.Button("Load")) {
+				SaveLoad.Load();
+				currentMenu = Menu.Continue;
+			}
+			
+		}
+		else if(currentMenu == Menu.Toggle)
+		{
+			// A clear background lets the hint labels draw over the scene without boxes.
+			GUI.backgroundColor = Color.clear;
+			GUI.Label(new Rect(Screen.width - 194, 10, 194, 80), "cubestudio.example",style);
+			GUI.Label(new Rect(Screen.width - 194, 30, 194, 80), "Upgrade to Pro Version",style);
+			GUI.Label(new Rect(Screen.width - 194, 50, 194, 80), "Press Escape for Menu",style);
+			GUI.Label(new Rect(Screen.width - 194, 70, 194, 80), "F10 To Save",style);
+			GUI.Label(new Rect(Screen.width - 194, 90, 194, 80), "Working on "+ Game.current.knight.name,style);
+			
+			
+			if (star == true) {
+				GUI.Label(new Rect(Screen.width - 194, 110, 194, 80), "Autosave on " + timeclaus,style);
+	   		}
+			
+			
+		}
+		else if(currentMenu == Menu.Auto)
+		{
+			
+			GUILayout.Box("Auto Saved");
+			
+			GUILayout.Space(10);
+			
+			if (GUILayout.Button("Ok")) {
+				
+				
+				currentMenu = Menu.Toggle;
+				
+			}
+			
+		}
+		
+		else if(currentMenu == Menu.Continue)
+		{
+			
+			GUI.backgroundColor = Color.blue;
+			GUILayout.Box("Select Save File");
+			
+			GUILayout.Space(10);
+			
+			scrollPosition = GUILayout.BeginScrollView(scrollPosition, GUILayout.Width(400));
+			GUILayout.BeginVertical(GUI.skin.box);
+			
+			foreach (Game g in SaveLoad.savedGames) {
+				
+				GUILayout.Label(g.knight.name, GUI.skin.box, GUILayout.ExpandWidth(true));
+				// A save loads as soon as the pointer is over its row during a repaint, with no
+				// click needed; each row is tested against its own laid-out rect.
+				if (Event.current.type == EventType.Repaint) {
+					if (GUILayoutUtility.GetLastRect().Contains(Event.current.mousePosition)) {
+						
+						Game.current = g;
+						currentMenu = Menu.Toggle;
+						// The scene is cleared of cubes and imported objects before AfterLoad
+						// rebuilds it from the chosen save.
+						foreach (GameObject obj in GameObject.FindGameObjectsWithTag("Cubes")) {
+							Destroy(obj);
+						}
+						
+						foreach (GameObject obj in GameObject.FindGameObjectsWithTag("Import")) {
+							Destroy(obj);
+						}
+						
+						
+						SaveLoad.AfterLoad();
+						
+					}
+					
+				}
+				
+				
+			}
+			GUILayout.EndVertical();
+			
+			GUILayout.EndScrollView();
+			
+			GUILayout.Space(10);
+			
+			if (GUILayout.Button("Cancel")) {
+				
+				currentMenu = Menu.MainMenu;
+				
+				
+			}
+			
+		} else if (currentMenu == Menu.Import)
+		{
+			GUI.backgroundColor = Color.blue;
+			GUILayout.Box("Select .obj File");
+			GUILayout.Space(10);
+			scrollPosition = GUILayout.BeginScrollView(scrollPosition, GUILayout.Width(400));
+			GUILayout.BeginVertical(GUI.skin.box);
+			System.IO.DirectoryInfo dinfo = new System.IO.DirectoryInfo(SaveLoad.targetFolder + "export");
+			System.IO.FileInfo[] Files = dinfo.GetFiles("*.obj");
+			
+			var dates = new DateTime[Files.Length];
+	        for(int i = 0; i < Files.Length; i++) {
+	            dates[i] = Files[i].LastWriteTime;
+	        }
+	        // Array.Sort with the dates as keys reorders Files by last write time, oldest first;
+	        // the reverse then lists the newest export at the top.
+	        Array.Sort(dates, Files);
+	        Array.Reverse(Files);
+			
+			foreach (System.IO.FileInfo f in Files)
+			{
+				
+				GUILayout.Label(f.Name, GUI.skin.box, GUILayout.ExpandWidth(true));
+				// As with saves, an .obj loads when the pointer is over its row during a repaint,
+				// with no click needed.
+				if (Event.current.type == EventType.Repaint) {
+					if (GUILayoutUtility.GetLastRect().Contains(Event.current.mousePosition)) {
+						Game.current = new Game();
+						Game.current.knight.name = f.Name;
+						SaveLoad.Save(string.Empty);
+						import = f.FullName;
+						
+						
+						// Cubes and imported objects from the current sculpture are destroyed
+						// before the import so they don't mix with it. Unity removes destroyed
+						// objects at the end of the frame.
+						foreach (GameObject obj in GameObject.FindGameObjectsWithTag("Cubes")) {
+							Destroy(obj);
+						}
+						
+						foreach (GameObject obj in GameObject.FindGameObjectsWithTag("Import")) {
+							Destroy(obj);
+						}
+						
+						
+						SaveLoad.ImportLoad();
+						
+						currentMenu = Menu.Toggle;
+						
+					}
+				}
+			}
+			GUILayout.EndVertical();
+			GUILayout.EndScrollView();
+			GUILayout.Space(10);
+			if (GUILayout.Button("Cancel"))
+			{
+				currentMenu = Menu.MainMenu;
+			}
+		}
+		GUILayout.FlexibleSpace();
+		GUILayout.EndVertical();
+		GUILayout.FlexibleSpace();
+		GUILayout.EndHorizontal();
+		GUILayout.EndArea();
+	}
+}
