@@ -37,9 +37,7 @@ public class MainMenu : MonoBehaviour {
 	
 		// star gates both timed saves and the autosave status line.
 		if (star == true) {
-			// This uses a 12-hour clock with no AM/PM, so the status line can't tell morning from
-			// afternoon.
-			timeclaus = System.DateTime.Now.ToString("hh:mm:ss");
+			timeclaus = System.DateTime.Now.ToString("HH:mm:ss");
 			SaveLoad.Save(Game.current.knight.name.ToString() + ".gd");
 		}
 
@@ -162,6 +160,9 @@ public class MainMenu : MonoBehaviour {
 				GameObject.Find("Main Camera").GetComponent<saveMesh>().xd = 1;
 				currentMenu = Menu.Toggle;
 				
+			}
+			if (GUILayout.Button("Import Obj")) {
+				currentMenu = Menu.Import;
 			}
 			
 			if (GUILayout.Button("Exit Menu")) {
