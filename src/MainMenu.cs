@@ -57,7 +57,7 @@ public class MainMenu : MonoBehaviour {
 	}
 	
 	void OnGUI() {
-		bool ThingisON = false;
+		bool ThingisON = currentMenu == Menu.MainMenu;
 		GUIStyle style = new GUIStyle(GUI.skin.label);
   		style.fontSize = 12;
   		GUI.backgroundColor = Color.blue;	
@@ -75,8 +75,8 @@ public class MainMenu : MonoBehaviour {
 		}
 		
 		if (Input.GetKeyUp(KeyCode.Escape)) {
-			// ThingisON is a local that starts false on every OnGUI call, so Escape always leads
-			// to the main menu here.
+			// ThingisON starts true only while the main menu is open, so Escape closes the main
+			// menu and opens it from anywhere else.
 			ThingisON = !ThingisON;
 			if(ThingisON) {
 				currentMenu = Menu.MainMenu;
@@ -204,9 +204,9 @@ public class MainMenu : MonoBehaviour {
 			GUILayout.Label("Name");
 			set = GUILayout.TextField(set,20);
 			if (GUILayout.Button("Save")) {
-			    // A name that already has a .gd file in save/ is replaced by the duplicate marker
-			    // and nothing is written. An empty name skips this check.
-			    if (set != "error duplicate" && set != string.Empty && File.Exists(SaveLoad.targetFolder + "save/" + set + ".gd")) {
+			    // A name that already has a .gd file in save/, or the duplicate marker itself, is
+			    // replaced by the marker and nothing is written. An empty name skips this check.
+			    if (set == "error duplicate" || (set != string.Empty && File.Exists(SaveLoad.targetFolder + "save/" + set + ".gd"))) {
 					set = "error duplicate";
 			    } else {
 					Game.current = new Game();
@@ -274,9 +274,9 @@ public class MainMenu : MonoBehaviour {
 			foreach (Game g in SaveLoad.savedGames) {
 				
 				GUILayout.Label(g.knight.name, GUI.skin.box, GUILayout.ExpandWidth(true));
-				// A save loads as soon as the pointer is over its row during a repaint, with no
-				// click needed; each row is tested against its own laid-out rect.
-				if (Event.current.type == EventType.Repaint) {
+				// A save loads when its row is clicked; each row is tested against its own
+				// laid-out rect.
+				if (Event.current.type == EventType.MouseDown) {
 					if (GUILayoutUtility.GetLastRect().Contains(Event.current.mousePosition)) {
 						
 						Game.current = g;
@@ -321,6 +321,8 @@ public class MainMenu : MonoBehaviour {
 			scrollPosition = GUILayout.BeginScrollView(scrollPosition, GUILayout.Width(400));
 			GUILayout.BeginVertical(GUI.skin.box);
 			System.IO.DirectoryInfo dinfo = new System.IO.DirectoryInfo(SaveLoad.targetFolder + "export");
+			// Before the first export the folder doesn't exist yet; an empty one lists no files.
+			dinfo.Create();
 			System.IO.FileInfo[] Files = dinfo.GetFiles("*.obj");
 			
 			var dates = new DateTime[Files.Length];
@@ -336,9 +338,8 @@ public class MainMenu : MonoBehaviour {
 			{
 				
 				GUILayout.Label(f.Name, GUI.skin.box, GUILayout.ExpandWidth(true));
-				// As with saves, an .obj loads when the pointer is over its row during a repaint,
-				// with no click needed.
-				if (Event.current.type == EventType.Repaint) {
+				// As with saves, an .obj loads when its row is clicked.
+				if (Event.current.type == EventType.MouseDown) {
 					if (GUILayoutUtility.GetLastRect().Contains(Event.current.mousePosition)) {
 						Game.current = new Game();
 						Game.current.knight.name = f.Name;

@@ -34,6 +34,7 @@ public class MainMenuTests : IDisposable {
 		Assert.True(File.Exists(folder + "save/Bob.gd"));
 		Player.Load(Example.Scene);
 		Assert.Contains("_error duplicate_", Play("", "type Bob", "click Save"));
+		Assert.Contains("_error duplicate_", Play("click Save"));
 		Assert.Single(Directory.GetFiles(folder + "save"));
 	}
 
@@ -53,7 +54,8 @@ public class MainMenuTests : IDisposable {
 	public void LoadRebuildsTheSavedCubesAlone() {
 		Play("type Bob", "click Save", "cube 1 2 3", "key F10", "key Escape", "click New Game", "cube 5 5 5");
 		Assert.Contains("[Bob]", Play("click Load"));
-		Assert.Contains("Working on Bob", Play("hover Bob"));
+		Assert.Contains("[Select Save File]", Play("hover Bob"));
+		Assert.Contains("Working on Bob", Play("click Bob"));
 		Assert.Equal(new[] { new Vector3(1, 2, 3) }, GameObject.FindGameObjectsWithTag("Cubes").Select(c => c.transform.position));
 	}
 
@@ -77,14 +79,14 @@ public class MainMenuTests : IDisposable {
 
 	[Fact]
 	public void ImportAddsTheObjAndALoadAddsItAgain() {
-		Directory.CreateDirectory(folder + "export");
+		Assert.Contains("(Cancel)", Play("key Escape", "click Import Obj"));
 		File.WriteAllText(folder + "export/tri.obj", "v 0 0 0\nv 1 0 0\nv 0 1 0\nf 1/1 2/2 3/3\n");
-		Assert.Contains("[tri.obj]", Play("key Escape", "click Import Obj"));
-		Assert.Contains("Working on tri.obj", Play("hover tri.obj"));
+		Assert.Contains("[tri.obj]", Play("click Cancel", "click Import Obj"));
+		Assert.Contains("Working on tri.obj", Play("click tri.obj"));
 		Mesh mesh = GameObject.FindGameObjectsWithTag("Import").Single().GetComponent<MeshFilter>().mesh;
 		Assert.Equal(new[] { new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(0, 1, 0) }, mesh.vertices);
 		Assert.Equal(new[] { 0, 1, 2 }, mesh.triangles);
-		Assert.Contains("Working on tri.obj", Play("key F10", "key Escape", "click New Game", "click Load", "hover tri.obj"));
+		Assert.Contains("Working on tri.obj", Play("key F10", "key Escape", "click New Game", "click Load", "click tri.obj"));
 		Assert.Single(GameObject.FindGameObjectsWithTag("Import"));
 	}
 }

@@ -142,7 +142,7 @@ namespace UnityEngine {
 		public static Rect GetLastRect() => Player.lastRect;
 	}
 
-	public enum EventType { Repaint }
+	public enum EventType { Repaint, MouseDown }
 
 	public class Event {
 		public static Event current = new Event();
@@ -203,8 +203,10 @@ namespace UnityEngine {
 			string[] words = command.Split(' ', 2);
 			verb = words[0];
 			arg = words.Length > 1 ? words[1] : "";
-			// hover puts the pointer on the row that showed its text in the last screen.
-			int row = verb == "hover" ? texts.IndexOf(arg) : -1;
+			// hover and click put the pointer on the row that showed its text in the last screen; a
+			// click also makes the frame's event a mouse press.
+			int row = verb == "hover" || verb == "click" ? texts.IndexOf(arg) : -1;
+			Event.current.type = verb == "click" ? EventType.MouseDown : EventType.Repaint;
 			Event.current.mousePosition = new Vector2(1, row < 0 ? -1 : row * 20 + 10);
 			if (verb == "wait") clock += float.Parse(arg, CultureInfo.InvariantCulture);
 			if (verb == "cube") {
