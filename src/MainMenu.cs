@@ -17,10 +17,10 @@ public class MainMenu : MonoBehaviour {
 	public int receiver;
 	public String import = string.Empty;
 	public Menu currentMenu = Menu.MainMenu;
-	private bool star = true;
-	string set = "new";
+	private bool autosaveOn = true;
+	string sculptureName = "new";
 	public Vector2 scrollPosition;
-	private String timeclaus;
+	private String autosaveTime;
 	void Start() {
 		Game.current = new Game();
 		Game.current.knight.name = "default";
@@ -35,9 +35,9 @@ public class MainMenu : MonoBehaviour {
 	
 	void Straight() {
 	
-		// star gates both timed saves and the autosave status line.
-		if (star == true) {
-			timeclaus = System.DateTime.Now.ToString("HH:mm:ss");
+		// autosaveOn gates both timed saves and the autosave status line.
+		if (autosaveOn == true) {
+			autosaveTime = System.DateTime.Now.ToString("HH:mm:ss");
 			SaveLoad.Save(Game.current.knight.name.ToString() + ".gd");
 		}
 
@@ -45,7 +45,7 @@ public class MainMenu : MonoBehaviour {
 		
 	}
 	void Autosave() {
-	    if (star == true) {
+	    if (autosaveOn == true) {
 			SaveLoad.Save(Game.current.knight.name.ToString() + " -Autosave.bak");
 	   	}	
 	}
@@ -57,7 +57,7 @@ public class MainMenu : MonoBehaviour {
 	}
 	
 	void OnGUI() {
-		bool ThingisON = currentMenu == Menu.MainMenu;
+		bool menuOn = currentMenu == Menu.MainMenu;
 		GUIStyle style = new GUIStyle(GUI.skin.label);
   		style.fontSize = 12;
   		GUI.backgroundColor = Color.blue;	
@@ -75,10 +75,10 @@ public class MainMenu : MonoBehaviour {
 		}
 		
 		if (Input.GetKeyUp(KeyCode.Escape)) {
-			// ThingisON starts true only while the main menu is open, so Escape closes the main
+			// menuOn starts true only while the main menu is open, so Escape closes the main
 			// menu and opens it from anywhere else.
-			ThingisON = !ThingisON;
-			if(ThingisON) {
+			menuOn = !menuOn;
+			if(menuOn) {
 				currentMenu = Menu.MainMenu;
 			
 			} else {
@@ -202,15 +202,15 @@ public class MainMenu : MonoBehaviour {
 			GUILayout.Box("Name Your Sculpture");
 			GUILayout.Space(10);
 			GUILayout.Label("Name");
-			set = GUILayout.TextField(set,20);
+			sculptureName = GUILayout.TextField(sculptureName,20);
 			if (GUILayout.Button("Save")) {
 			    // A name that already has a .gd file in save/, or the duplicate marker itself, is
 			    // replaced by the marker and nothing is written. An empty name skips this check.
-			    if (set == "error duplicate" || (set != string.Empty && File.Exists(SaveLoad.targetFolder + "save/" + set + ".gd"))) {
-					set = "error duplicate";
+			    if (sculptureName == "error duplicate" || (sculptureName != string.Empty && File.Exists(SaveLoad.targetFolder + "save/" + sculptureName + ".gd"))) {
+					sculptureName = "error duplicate";
 			    } else {
 					Game.current = new Game();
-					Game.current.knight.name = set;
+					Game.current.knight.name = sculptureName;
 					SaveLoad.Save(Game.current.knight.name + ".gd");
 					currentMenu = Menu.Toggle;
 					
@@ -238,8 +238,8 @@ public class MainMenu : MonoBehaviour {
 			GUI.Label(new Rect(Screen.width - 194, 90, 194, 80), "Working on "+ Game.current.knight.name,style);
 			
 			
-			if (star == true) {
-				GUI.Label(new Rect(Screen.width - 194, 110, 194, 80), "Autosave on " + timeclaus,style);
+			if (autosaveOn == true) {
+				GUI.Label(new Rect(Screen.width - 194, 110, 194, 80), "Autosave on " + autosaveTime,style);
 	   		}
 			
 			
