@@ -38,7 +38,7 @@ public class MainMenu : MonoBehaviour {
 		// autosaveOn gates both timed saves and the autosave status line.
 		if (autosaveOn == true) {
 			autosaveTime = System.DateTime.Now.ToString("HH:mm:ss");
-			SaveLoad.Save(Game.current.knight.name.ToString() + ".gd");
+			SaveLoad.Save(Game.current.knight.name + ".gd");
 		}
 
 		
@@ -46,7 +46,7 @@ public class MainMenu : MonoBehaviour {
 	}
 	void Autosave() {
 	    if (autosaveOn == true) {
-			SaveLoad.Save(Game.current.knight.name.ToString() + " -Autosave.bak");
+			SaveLoad.Save(Game.current.knight.name + " -Autosave.bak");
 	   	}	
 	}
 	
@@ -70,7 +70,7 @@ public class MainMenu : MonoBehaviour {
 		if (Input.GetKeyUp(KeyCode.F10)) {
 			// F10 saves straight away, whatever menu is open, and then shows the confirmation
 			// screen.
-			SaveLoad.Save(Game.current.knight.name.ToString() + ".gd");
+			SaveLoad.Save(Game.current.knight.name + ".gd");
 			currentMenu = MainMenu.Menu.Auto;
 		}
 		
